@@ -43,13 +43,7 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
         /// <summary>Components of type T on the scene's active objects.</summary>
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var found = new List<T>();
-            foreach (GameObject g in Engine.Objects())
-                if (g.activeInHierarchy) found.AddRange(g.GetComponents<T>());
-            return found.ToArray();
-        }
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Active<T>().ToArray();
     }
 
     public class GameObject : Object
