@@ -49,11 +49,11 @@ public class Oxygen_Source : MonoBehaviour
         else
         {
             GameObject thing = bubble_common;
-            // Counter starts at 0 and goes up after each release, so releases 4, 8, 12 and so on
-            // are rare.
-            if (bubble_thingy >= 3)
+            // Counter goes up with each release and starts again after a rare one, so releases 4,
+            // 8, 12 and so on are rare.
+            if (++bubble_thingy >= 4)
             {
-                thing = bubble_rare; //uma a cada tres será boba
+                thing = bubble_rare; //uma a cada quatro será boba
                 bubble_thingy = 0;
             }
             Instantiate(thing, transform.position, new Quaternion(0, 0, 0, 0)); //ATIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIII
@@ -61,7 +61,6 @@ public class Oxygen_Source : MonoBehaviour
             // size.
             transform.localScale = Vector3.one + (Vector3.right * 0.33f) + (Vector3.up * 0.1f); //Fica grande que nem sonic quando solta bolha
 
-            bubble_thingy++;
             bubble_counter = bubble_rate;
             // Random.Range is evaluated again every iteration, so the number of small bubbles is
             // not a plain uniform 2 to 4.
