@@ -113,12 +113,12 @@ public class Show_Panels : MonoBehaviour
 
         string cur_text = Panels_Get_LocalText();
 
-        // Typing ends here, which also clears panel_is_changing; Submit stays ignored until the
-        // first text finishes.
+        // Typing ends here, which also clears panel_is_changing unless a panel fade is still
+        // running; Submit stays ignored until the first text finishes.
         if (panels_text_letter >= cur_text.Length)
         {
             panel_is_writting = false;
-            panel_is_changing = false;
+            if (!IsInvoking("Panels_DoneChanging")) panel_is_changing = false;
             panels_text_letter = 0;
             return;
         }

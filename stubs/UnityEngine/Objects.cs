@@ -110,6 +110,8 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.Schedule(this, methodName, time, -1);
         /// <summary>Calls the named method after time seconds, then every repeatRate seconds.</summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Schedule(this, methodName, time, repeatRate);
+        /// <summary>Whether a call of the named method is still waiting.</summary>
+        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
     }
 
     /// <summary>Position is the parent's position plus localPosition; parents neither turn nor scale
