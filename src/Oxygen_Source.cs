@@ -16,7 +16,7 @@ public class Oxygen_Source : MonoBehaviour
     public static float bubble_rate = 10f;
 
     public GameObject SFX_bubble;
-    byte bubble_thingy;
+    byte releases_since_rare;
     float bubble_counter;
     public bool flipped;
 
@@ -48,15 +48,15 @@ public class Oxygen_Source : MonoBehaviour
         if (bubble_counter > 0f) bubble_counter -= Time.deltaTime;
         else
         {
-            GameObject thing = bubble_common;
+            GameObject bubble = bubble_common;
             // Counter goes up with each release and starts again after a rare one, so releases 4,
             // 8, 12 and so on are rare.
-            if (++bubble_thingy >= 4)
+            if (++releases_since_rare >= 4)
             {
-                thing = bubble_rare; //uma a cada quatro será boba
-                bubble_thingy = 0;
+                bubble = bubble_rare; //uma a cada quatro será boba
+                releases_since_rare = 0;
             }
-            Instantiate(thing, transform.position, new Quaternion(0, 0, 0, 0)); //ATIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIII
+            Instantiate(bubble, transform.position, new Quaternion(0, 0, 0, 0)); //ATIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIIII
             // Jumps to a wide scale that the easing line above then relaxes back toward normal
             // size.
             transform.localScale = Vector3.one + (Vector3.right * 0.33f) + (Vector3.up * 0.1f); //Fica grande que nem sonic quando solta bolha
