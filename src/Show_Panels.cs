@@ -147,11 +147,9 @@ public class Show_Panels : MonoBehaviour
     {
         // Past the end gives empty text, so writing stops at once.
         if (panels_progress >= texts_EN.Length) return "";
-        string dumb_var = null;
         // texts_ES needs as many entries as texts_EN, or Spanish throws.
-        if (Prefs_Stuff.prefs_language == 1) dumb_var = texts_ES[panels_progress]; //Espanhol
-        else dumb_var = texts_EN[panels_progress]; //Inglês
-        return dumb_var;
+        if (Prefs_Stuff.prefs_language == 1) return texts_ES[panels_progress]; //Espanhol
+        else return texts_EN[panels_progress]; //Inglês
     }
 
 
