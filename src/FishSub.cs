@@ -217,8 +217,8 @@ public class FishSub : MonoBehaviour
             // jitter.
             int ind = (int)(wavyNumber*6) % 2;
             sub_fish_sprite.transform.localScale = (Vector3.one*0.95f)
-                                                    + (Vector3.right*(float)ind*0.1f)
-                                                    + (Vector3.down*(float)ind*0.1f);
+                                                    + (Vector3.right*ind*0.1f)
+                                                    + (Vector3.down*ind*0.1f);
         } else
         {
             scared = 0;
@@ -566,14 +566,14 @@ public class FishSub : MonoBehaviour
     {
         sub_collider.enabled = false;
         sub_rb.gravityScale = 0;
-        string tag = (Hard_Mode ? "Lowest_TimeHM" : "Lowest_Time");
+        string best_time_key = (Hard_Mode ? "Lowest_TimeHM" : "Lowest_Time");
         
-        float previousBestTime = PlayerPrefs.GetFloat(tag);
+        float previousBestTime = PlayerPrefs.GetFloat(best_time_key);
         
         // A stored 0 means no record yet, as GetFloat returns 0 for a missing key.
         if (Time.timeSinceLevelLoad < previousBestTime || previousBestTime == 0)
         {
-            PlayerPrefs.SetFloat(tag, Time.timeSinceLevelLoad);
+            PlayerPrefs.SetFloat(best_time_key, Time.timeSinceLevelLoad);
         }
         
 
@@ -637,30 +637,30 @@ public class FishSub : MonoBehaviour
     {
         for (byte i = 0; i < 3; i ++)
         {
-            Sprite x = null;
+            Sprite part_sprite = null;
             switch (i)
             {
                 case 0:
-                    x = sub_tail_trans.GetComponent<SpriteRenderer>().sprite;
+                    part_sprite = sub_tail_trans.GetComponent<SpriteRenderer>().sprite;
                 break;
                 case 1:
-                    x = sub_back_trans.GetComponent<SpriteRenderer>().sprite;
+                    part_sprite = sub_back_trans.GetComponent<SpriteRenderer>().sprite;
                 break;
                 default:
-                    x = sub_sprite.sprite;
+                    part_sprite = sub_sprite.sprite;
                 break;
             }
             // The same particle prefab is reconfigured before each copy so each shows a different
             // sub part.
-            VFX_sub_1part.textureSheetAnimation.SetSprite(0, x);
+            VFX_sub_1part.textureSheetAnimation.SetSprite(0, part_sprite);
             Destroy(Instantiate(VFX_sub_1part.gameObject, transform.position, new Quaternion(0, 0, 0, 0)), 5.2f);
         }
 
-        GameObject a = Instantiate(VFX_fish_part, transform.position, new Quaternion(0, 0, 0, 0));
-        a.GetComponent<Rigidbody2D>().velocity = sub_rb.velocity.normalized*4;
+        GameObject fish_part = Instantiate(VFX_fish_part, transform.position, new Quaternion(0, 0, 0, 0));
+        fish_part.GetComponent<Rigidbody2D>().velocity = sub_rb.velocity.normalized*4;
         // Spin direction follows horizontal movement; zero x spins negative.
-        a.GetComponent<Rigidbody2D>().angularVelocity = 2*(sub_rb.velocity.x > 0 ? 1 : -1);
-        Destroy(a, 5.2f);
+        fish_part.GetComponent<Rigidbody2D>().angularVelocity = 2*(sub_rb.velocity.x > 0 ? 1 : -1);
+        Destroy(fish_part, 5.2f);
     }
 
 
