@@ -555,10 +555,10 @@ public class FishSub : MonoBehaviour
         int many_minutes = (int)(time/60);
         // Formats as MM:SS:CC where the last field is hundredths; e.g. 75.456 gives "01:15:45".
         int its_seconds = (int)time - many_minutes*60;
-        int its_miliseconds = (int)((time - (int)time)*100);
+        int its_hundredths = (int)((time - (int)time)*100);
 
 
-        return many_minutes.ToString("00") + ":" + its_seconds.ToString("00") + ":" + its_miliseconds.ToString("00");
+        return many_minutes.ToString("00") + ":" + its_seconds.ToString("00") + ":" + its_hundredths.ToString("00");
     }
 
 
